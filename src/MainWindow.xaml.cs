@@ -11,6 +11,7 @@ namespace Syncfusion.TestStudio
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Windows.Media.Animation;
+    using System.Windows.Media.Imaging;
     using System.Xml;
     using System.Xml.Serialization;
     using System.Diagnostics.CodeAnalysis;
@@ -27,6 +28,8 @@ namespace Syncfusion.TestStudio
         private string xmlPath = string.Empty;
 
         private GridLengthConverter gridLengthConverter = new GridLengthConverter();
+
+        private double zoomScale = 1.0;
 
         #endregion
 
@@ -98,6 +101,25 @@ namespace Syncfusion.TestStudio
 
         #region Events
 
+        /// <summary>
+        /// Toolbar Run: runs every test of the project.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void run_Click(object sender, RoutedEventArgs e)
+        {
+            this.viewModel.RunTestScripts(this);
+        }
+
+        /// <summary>
+        /// Toolbar Stop: ends the recording.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void stop_Click(object sender, RoutedEventArgs e)
+        {
+            this.viewModel.StopRecording();
+        }
 
         protected override void OnClosed(EventArgs e)
         {
@@ -144,6 +166,76 @@ namespace Syncfusion.TestStudio
             this.OriginalImagePanelScrollViewer.ScrollToVerticalOffset(scroll.VerticalOffset);
             this.DifferedImagePanelScrollViewer.ScrollToVerticalOffset(scroll.VerticalOffset);
             this.CurrentImagePanelScrollViewer.ScrollToVerticalOffset(scroll.VerticalOffset);
+        }
+
+        /// <summary>
+        /// Shows the observed image with every pixel that differs from the expected one in red,
+        /// or returns to the observed image.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void Difference_Click(object sender, RoutedEventArgs e)
+        {
+            if (this.DifferedImagePanelScroll.Visibility == Visibility.Visible)
+            {
+                this.DifferedImagePanelScroll.Visibility = Visibility.Hidden;
+                this.CurrentImagePanelScroll.Visibility = Visibility.Visible;
+                return;
+            }
+
+            BitmapSource expected = this.OriginalImage.Source as BitmapSource;
+            BitmapSource observed = this.CurrentImage.Source as BitmapSource;
+            byte[] expectedPixels = ViewModel.ReadPixels(expected);
+            byte[] pixels = ViewModel.ReadPixels(observed);
+            for (int y = 0; y < observed.PixelHeight; y++)
+            {
+                for (int x = 0; x < observed.PixelWidth; x++)
+                {
+                    // What lies outside the expected image counts as different.
+                    int i = (y * observed.PixelWidth + x) * 4;
+                    int j = (y * expected.PixelWidth + x) * 4;
+                    if (x >= expected.PixelWidth || y >= expected.PixelHeight || BitConverter.ToInt32(expectedPixels, j) != BitConverter.ToInt32(pixels, i))
+                    {
+                        pixels[i] = 0;
+                        pixels[i + 1] = 0;
+                        pixels[i + 2] = 255;
+                        pixels[i + 3] = 255;
+                    }
+                }
+            }
+
+            this.DifferedImage.Source = BitmapSource.Create(observed.PixelWidth, observed.PixelHeight, observed.DpiX, observed.DpiY, PixelFormats.Bgra32, null, pixels, observed.PixelWidth * 4);
+            this.CurrentImagePanelScroll.Visibility = Visibility.Hidden;
+            this.DifferedImagePanelScroll.Visibility = Visibility.Visible;
+        }
+
+        /// <summary>
+        /// Scales the three images up by zoomValue percent.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void ZoomIn_Click(object sender, RoutedEventArgs e)
+        {
+            this.Zoom(this.zoomScale * (1 + ViewModel.zoomValue / 100));
+        }
+
+        /// <summary>
+        /// Scales the three images down by zoomValue percent, the inverse of Zoom In, so a scale
+        /// never reaches zero.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void ZoomOut_Click(object sender, RoutedEventArgs e)
+        {
+            this.Zoom(this.zoomScale / (1 + ViewModel.zoomValue / 100));
+        }
+
+        private void Zoom(double scale)
+        {
+            this.zoomScale = scale;
+            this.OriginalImage.LayoutTransform = new ScaleTransform(scale, scale);
+            this.CurrentImage.LayoutTransform = new ScaleTransform(scale, scale);
+            this.DifferedImage.LayoutTransform = new ScaleTransform(scale, scale);
         }
 
         #endregion
@@ -477,8 +569,8 @@ namespace Syncfusion.TestStudio
         {
             string applicationName = System.IO.Path.GetFileNameWithoutExtension(ViewModel.currentApplicationFilePath);
             // An empty xmlPath means no script has been opened yet, which also covers text set
-            // during window construction before any selection.
-            if (string.IsNullOrEmpty(this.xmlPath))
+            // during window construction before any selection; the placeholder is never saved.
+            if (string.IsNullOrEmpty(this.xmlPath) || (sender as TextBox).Text == "Choose Application")
                 return;
             XmlDocument document = new XmlDocument();
             // The script path is rebuilt from the current node name rather than reusing the field,
