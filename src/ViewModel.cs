@@ -238,7 +238,8 @@ namespace Syncfusion.TestStudio
         /// <param name="mainWindow"></param>
         public void RunTestScripts(MainWindow mainWindow)
         {
-            this.RunSeparateTestScripts(this.TreeItems[0].SubItems);
+            if (this.TreeItems.Count > 0)
+                this.RunSeparateTestScripts(this.TreeItems[0].SubItems);
         }
 
         /// <summary>

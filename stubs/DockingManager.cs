@@ -5,6 +5,8 @@
 namespace Syncfusion.Windows.Tools.Controls
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
 
@@ -78,28 +80,20 @@ namespace Syncfusion.Windows.Tools.Controls
         #region Layout
 
         /// <summary>
-        /// Measures the docked children first, then the others in the width that is left.
+        /// Measures the docked children, right side first, each in the width the ones before it
+        /// left, then the others in the width that is left at the end.
         /// </summary>
         protected override Size MeasureOverride(Size availableSize)
         {
-            double docked = 0;
-            foreach (UIElement child in this.InternalChildren)
+            double width = availableSize.Width;
+            foreach (UIElement child in this.InLayoutOrder())
             {
+                child.Measure(new Size(width, availableSize.Height));
                 if (GetState(child) == DockState.Dock)
-                {
-                    child.Measure(availableSize);
-                    docked += child.DesiredSize.Width;
-                }
+                    width = Math.Max(0, width - child.DesiredSize.Width);
             }
 
-            Size middle = new Size(Math.Max(0, availableSize.Width - docked), availableSize.Height);
-            foreach (UIElement child in this.InternalChildren)
-            {
-                if (GetState(child) != DockState.Dock)
-                    child.Measure(middle);
-            }
-
-            return new Size(double.IsInfinity(availableSize.Width) ? docked : availableSize.Width, double.IsInfinity(availableSize.Height) ? 0 : availableSize.Height);
+            return new Size(double.IsInfinity(availableSize.Width) ? 0 : availableSize.Width, double.IsInfinity(availableSize.Height) ? 0 : availableSize.Height);
         }
 
         /// <summary>
@@ -109,31 +103,31 @@ namespace Syncfusion.Windows.Tools.Controls
         {
             double left = 0;
             double right = finalSize.Width;
-            foreach (UIElement child in this.InternalChildren)
+            foreach (UIElement child in this.InLayoutOrder())
             {
-                if (GetState(child) == DockState.Dock)
+                double width = Math.Min(child.DesiredSize.Width, right - left);
+                if (GetState(child) != DockState.Dock)
                 {
-                    double width = Math.Min(child.DesiredSize.Width, Math.Max(0, right - left));
-                    if (GetSideInDockedMode(child) == DockSide.Right)
-                    {
-                        right -= width;
-                        child.Arrange(new Rect(right, 0, width, finalSize.Height));
-                    }
-                    else
-                    {
-                        child.Arrange(new Rect(left, 0, width, finalSize.Height));
-                        left += width;
-                    }
+                    child.Arrange(new Rect(left, 0, right - left, finalSize.Height));
+                }
+                else if (GetSideInDockedMode(child) == DockSide.Right)
+                {
+                    right -= width;
+                    child.Arrange(new Rect(right, 0, width, finalSize.Height));
+                }
+                else
+                {
+                    child.Arrange(new Rect(left, 0, width, finalSize.Height));
+                    left += width;
                 }
             }
 
-            foreach (UIElement child in this.InternalChildren)
-            {
-                if (GetState(child) != DockState.Dock)
-                    child.Arrange(new Rect(left, 0, right - left, finalSize.Height));
-            }
-
             return finalSize;
+        }
+
+        private IEnumerable<UIElement> InLayoutOrder()
+        {
+            return this.InternalChildren.Cast<UIElement>().OrderBy(child => GetState(child) != DockState.Dock ? 2 : GetSideInDockedMode(child) == DockSide.Right ? 0 : 1);
         }
 
         #endregion
