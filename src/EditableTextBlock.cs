@@ -42,6 +42,9 @@ namespace Syncfusion.TestStudio
             this.popup.IsOpen = true;
         }
 
+        /// <summary>
+        /// Enter ends the edit, Escape cancels it.
+        /// </summary>
         private void TextBox_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Enter || e.Key == Key.Escape)
@@ -51,6 +54,9 @@ namespace Syncfusion.TestStudio
             }
         }
 
+        /// <summary>
+        /// Closes the TextBox and, when committed, hands its text on.
+        /// </summary>
         private void EndEdit(bool commit)
         {
             if (this.popup == null)

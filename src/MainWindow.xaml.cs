@@ -230,6 +230,9 @@ namespace Syncfusion.TestStudio
             this.Zoom(this.zoomScale / (1 + ViewModel.zoomValue / 100));
         }
 
+        /// <summary>
+        /// Sets the scale of the three images.
+        /// </summary>
         private void Zoom(double scale)
         {
             this.zoomScale = scale;

@@ -78,28 +78,64 @@ namespace Syncfusion.TestStudio
         /// </summary>
         public ObservableCollection<Model> TreeItems { get; } = new ObservableCollection<Model>();
 
+        /// <summary>
+        /// Gets or sets the selected test's application as shown in the Properties pane.
+        /// </summary>
         public string ApplicationFile { get; set; }
 
+        /// <summary>
+        /// Gets or sets the selected test's replication procedure.
+        /// </summary>
         public string Procedure { get; set; }
 
+        /// <summary>
+        /// Gets or sets the selected test's sample description.
+        /// </summary>
         public string Description { get; set; }
 
+        /// <summary>
+        /// Gets or sets the selected test's expected image.
+        /// </summary>
         public ImageSource OriginalImage { get; set; }
 
+        /// <summary>
+        /// Gets or sets the selected test's observed image.
+        /// </summary>
         public ImageSource CurrentImage { get; set; }
 
+        /// <summary>
+        /// Gets the project menu's Add Test Case.
+        /// </summary>
         public ICommand AddCommand { get; }
 
+        /// <summary>
+        /// Gets the project menu's Run All.
+        /// </summary>
         public ICommand RunTest { get; }
 
+        /// <summary>
+        /// Gets the test case menu's Record; its parameter is the main window.
+        /// </summary>
         public ICommand Record { get; }
 
+        /// <summary>
+        /// Gets the test case menu's Run; its parameter is the test case.
+        /// </summary>
         public ICommand RunSeparateTest { get; }
 
+        /// <summary>
+        /// Gets the Rename of the test case and sub test menus; its parameter is the tree.
+        /// </summary>
         public ICommand Rename { get; }
 
+        /// <summary>
+        /// Gets the test case menu's Delete; its parameter is the test case.
+        /// </summary>
         public ICommand DeleteCommand { get; }
 
+        /// <summary>
+        /// Gets the folder of the open project file.
+        /// </summary>
         private static string ProjectFolder => Path.GetDirectoryName(currentApplicationFilePath);
 
         #endregion
@@ -345,17 +381,26 @@ namespace Syncfusion.TestStudio
             return File.Exists(projectPath) ? projectPath : path;
         }
 
+        /// <summary>
+        /// Gets the path of a test's script.
+        /// </summary>
         private static string ScriptFile(string name)
         {
             return Path.Combine(ProjectFolder, "Scripts", name + ".xml");
         }
 
+        /// <summary>
+        /// Reads a file written by Save.
+        /// </summary>
         private static T Load<T>(string path)
         {
             using (FileStream stream = File.OpenRead(path))
                 return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
         }
 
+        /// <summary>
+        /// Writes a project file or a script.
+        /// </summary>
         private static void Save<T>(string path, T value)
         {
             using (FileStream stream = File.Create(path))

@@ -125,6 +125,9 @@ namespace Syncfusion.Windows.Tools.Controls
             return finalSize;
         }
 
+        /// <summary>
+        /// Gets the docked children, right side first, then the others.
+        /// </summary>
         private IEnumerable<UIElement> InLayoutOrder()
         {
             return this.InternalChildren.Cast<UIElement>().OrderBy(child => GetState(child) != DockState.Dock ? 2 : GetSideInDockedMode(child) == DockSide.Right ? 0 : 1);
