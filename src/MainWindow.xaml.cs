@@ -265,9 +265,9 @@ namespace Syncfusion.TestStudio
             string applicationName = System.IO.Path.GetFileNameWithoutExtension(ViewModel.currentApplicationFilePath);
             Microsoft.Win32.OpenFileDialog dlg = new OpenFileDialog();
             dlg.Filter = "(.exe)|*.exe";
-            // When the dialog is cancelled, FileName is an empty string, and that empty value is
-            // still assigned below.
-            dlg.ShowDialog();
+            // When the dialog is cancelled, the chosen application is kept.
+            if (dlg.ShowDialog() != true)
+                return;
             ViewModel.appPath = dlg.FileName;
             this.viewModel.ApplicationFile = dlg.FileName;
 
@@ -294,7 +294,7 @@ namespace Syncfusion.TestStudio
             TreeViewAdv tree = sender as TreeViewAdv;
             // The project node menu also appears when the project has no test cases, even if
             // nothing is selected, so the first test can be added from an empty tree.
-            if (tree.SelectedItem is Model || (tree.Items[0] as Model).SubItems.Count == 0)
+            if (tree.SelectedItem is Model || (tree.Items.Count > 0 && (tree.Items[0] as Model).SubItems.Count == 0))
             {
                 var Model = tree.SelectedItem as Model;
                 this.viewModel.treeViewAdv = tree;
@@ -325,9 +325,9 @@ namespace Syncfusion.TestStudio
             }
 
             var textBlock = e.OriginalSource as TextBlock;
-            string nodeName = string.Empty;
+            string nodeName = ViewModel.currentXmlFile;
             if (textBlock != null) nodeName = textBlock.Text;
-            // Right-clicking outside a text block sets the current script name to an empty string.
+            // Right-clicking outside a text block keeps the current script name.
             ViewModel.currentXmlFile = nodeName;
         }
 
@@ -601,11 +601,10 @@ namespace Syncfusion.TestStudio
                 else
                 {
                     // When the chosen path contains a segment equal to the project file's name,
-                    // only the parent folder name and file name are stored, so
-                    // "C:\Work\Demo\bin\App.exe" under project "Demo" becomes "bin\App.exe". This
-                    // relative form is what the image and path lookups expect to resolve against
-                    // the project folder.
-                    applicationFilePath[0].InnerText = Directory.GetParent(appPath).Name + "\\" + Path.GetFileName(appPath);
+                    // only the path below that segment is stored, so "C:\Work\Demo\bin\Debug\App.exe"
+                    // under project "Demo" becomes "bin\Debug\App.exe". This relative form is what
+                    // the image and path lookups expect to resolve against the project folder.
+                    applicationFilePath[0].InnerText = string.Join("\\", s, Array.IndexOf(s, applicationName) + 1, s.Length - Array.IndexOf(s, applicationName) - 1);
                 }
                 ViewModel.appPath = applicationFilePath[0].InnerText;
                 this.viewModel.ApplicationFile = applicationFilePath[0].InnerText;
