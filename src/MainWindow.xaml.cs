@@ -601,9 +601,10 @@ namespace Syncfusion.TestStudio
                 else
                 {
                     // When the chosen path contains a segment equal to the project file's name,
-                    // only the path below that segment is stored, so "C:\Work\Demo\bin\Debug\App.exe"
-                    // under project "Demo" becomes "bin\Debug\App.exe". This relative form is what
-                    // the image and path lookups expect to resolve against the project folder.
+                    // only the path below that segment is stored, so
+                    // "C:\Work\Demo\bin\x86\App.exe" under project "Demo" becomes "bin\x86\App.exe". This
+                    // relative form is what the image and path lookups expect to resolve against
+                    // the project folder.
                     applicationFilePath[0].InnerText = string.Join("\\", s, Array.IndexOf(s, applicationName) + 1, s.Length - Array.IndexOf(s, applicationName) - 1);
                 }
                 ViewModel.appPath = applicationFilePath[0].InnerText;
