@@ -145,8 +145,8 @@ namespace Syncfusion.TestStudio
             // The combo item text is parsed by stripping "%", so "150%" gives 150 and a zoom value
             // of 50.0 * 150 / 100 = 75; "50%" gives 25. Items whose text is not a number followed
             // by "%" throw here.
-            int num = System.Convert.ToInt16((((sender as ComboBoxAdv).SelectedItem as ComboBoxItemAdv).Content.ToString()).Replace("%", ""));
-            ViewModel.zoomValue = 50.0 * num / 100.0;
+            int percent = System.Convert.ToInt16((((sender as ComboBoxAdv).SelectedItem as ComboBoxItemAdv).Content.ToString()).Replace("%", ""));
+            ViewModel.zoomValue = 50.0 * percent / 100.0;
         }
 
         /// <summary>
@@ -290,38 +290,38 @@ namespace Syncfusion.TestStudio
         private void treeView_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
         {
             ViewModel.editTextBlock = e.OriginalSource as EditableTextBlock;
-            ContextMenu ContextMenu = new ContextMenu();
+            ContextMenu contextMenu = new ContextMenu();
             TreeViewAdv tree = sender as TreeViewAdv;
             // The project node menu also appears when the project has no test cases, even if
             // nothing is selected, so the first test can be added from an empty tree.
             if (tree.SelectedItem is Model || (tree.Items.Count > 0 && (tree.Items[0] as Model).SubItems.Count == 0))
             {
-                var Model = tree.SelectedItem as Model;
+                var model = tree.SelectedItem as Model;
                 this.viewModel.treeViewAdv = tree;
                 DirectoryInfo directory = new DirectoryInfo(Path.GetDirectoryName(ViewModel.currentApplicationFilePath) + "//Scripts//");
                 // Run All is enabled only when the Scripts folder holds at least one file;
                 // GetFiles throws if that folder does not exist.
-                bool IsRunAllEnabled = directory.GetFiles().Length == 0 ? false : true;
-                ContextMenu.Items.Add(new MenuItem() { Header = "Add Test Case", Command = this.viewModel.AddCommand, CommandParameter = Model });
-                ContextMenu.Items.Add(new MenuItem() { Header = "Run All", Command = this.viewModel.RunTest, CommandParameter = Model, IsEnabled = IsRunAllEnabled });
-                tree.ContextMenu = ContextMenu;
+                bool isRunAllEnabled = directory.GetFiles().Length == 0 ? false : true;
+                contextMenu.Items.Add(new MenuItem() { Header = "Add Test Case", Command = this.viewModel.AddCommand, CommandParameter = model });
+                contextMenu.Items.Add(new MenuItem() { Header = "Run All", Command = this.viewModel.RunTest, CommandParameter = model, IsEnabled = isRunAllEnabled });
+                tree.ContextMenu = contextMenu;
             }
             else if (tree.SelectedItem is SubModel)
             {
                 SubModel subModel = tree.SelectedItem as SubModel;
                 this.viewModel.treeViewAdv = tree;
-                ContextMenu.Items.Add(new MenuItem() { Header = "Record", Command = this.viewModel.Record, CommandParameter = this });
-                ContextMenu.Items.Add(new MenuItem() { Header = "Run", Command = this.viewModel.RunSeparateTest, CommandParameter = subModel });
-                ContextMenu.Items.Add(new MenuItem() { Header = "Rename", Command = this.viewModel.Rename, CommandParameter = tree });
-                ContextMenu.Items.Add(new MenuItem() { Header = "Delete", Command = this.viewModel.DeleteCommand, CommandParameter = subModel });
-                tree.ContextMenu = ContextMenu;
+                contextMenu.Items.Add(new MenuItem() { Header = "Record", Command = this.viewModel.Record, CommandParameter = this });
+                contextMenu.Items.Add(new MenuItem() { Header = "Run", Command = this.viewModel.RunSeparateTest, CommandParameter = subModel });
+                contextMenu.Items.Add(new MenuItem() { Header = "Rename", Command = this.viewModel.Rename, CommandParameter = tree });
+                contextMenu.Items.Add(new MenuItem() { Header = "Delete", Command = this.viewModel.DeleteCommand, CommandParameter = subModel });
+                tree.ContextMenu = contextMenu;
             }
             else if (treeView.SelectedItem is SubTest)
             {
                 SubTest subTest = tree.SelectedItem as SubTest;
                 this.viewModel.treeViewAdv = tree;
-                ContextMenu.Items.Add(new MenuItem() { Header = "Rename", Command = this.viewModel.Rename, CommandParameter = tree });
-                tree.ContextMenu = ContextMenu;
+                contextMenu.Items.Add(new MenuItem() { Header = "Rename", Command = this.viewModel.Rename, CommandParameter = tree });
+                tree.ContextMenu = contextMenu;
             }
 
             var textBlock = e.OriginalSource as TextBlock;
@@ -409,28 +409,28 @@ namespace Syncfusion.TestStudio
                     ZoomOut.IsEnabled = true;
                     ZoomValue.IsEnabled = true;
                     XmlReader xmlReader = XmlReader.Create(this.xmlPath);
-                    XmlSerializer SC = new XmlSerializer(typeof(RecordActionMacro));
-                    RecordActionMacro RA = (RecordActionMacro)(SC.Deserialize(xmlReader));
-                    ViewModel.appPath = RA.ApplicationFilePath;
+                    XmlSerializer serializer = new XmlSerializer(typeof(RecordActionMacro));
+                    RecordActionMacro script = (RecordActionMacro)(serializer.Deserialize(xmlReader));
+                    ViewModel.appPath = script.ApplicationFilePath;
                     xmlReader.Close();
                     txt2.Text = ViewModel.appPath;
-                    txt4.Text = RA.ReplicationProcedure;
-                    txt6.Text = RA.SampleDescription;
+                    txt4.Text = script.ReplicationProcedure;
+                    txt6.Text = script.SampleDescription;
                     if (txt2.Text == string.Empty)
                         txt2.Text = "Choose Application";
                     // The expected image path is first tried relative to the project folder and
                     // falls back to the stored value as an absolute path.
-                    string originalImagePath = Path.GetDirectoryName(ViewModel.currentApplicationFilePath) + "\\" + RA.ImageFilePath;
+                    string originalImagePath = Path.GetDirectoryName(ViewModel.currentApplicationFilePath) + "\\" + script.ImageFilePath;
                     if (!File.Exists(originalImagePath))
                     {
-                        originalImagePath = RA.ImageFilePath;
+                        originalImagePath = script.ImageFilePath;
                     }
-                    if (!string.IsNullOrEmpty(RA.ImageFilePath) && File.Exists(originalImagePath))
+                    if (!string.IsNullOrEmpty(script.ImageFilePath) && File.Exists(originalImagePath))
                     {
                         // The observed image is matched only by file name inside the Observed
                         // Images folder; if it is absent, both panes keep their previous images.
                         string directoryPath = Path.GetDirectoryName(ViewModel.currentApplicationFilePath) + "//Observed Images//";
-                        string fileName = Path.GetFileName(RA.ImageFilePath);
+                        string fileName = Path.GetFileName(script.ImageFilePath);
                         string currentImagePath = directoryPath + fileName;
                         if (File.Exists(currentImagePath))
                         {
@@ -504,8 +504,8 @@ namespace Syncfusion.TestStudio
 
         private void resave_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxResult Result = MessageBox.Show("Are you sure to Resave the Image?", "Test Studio", MessageBoxButton.YesNo, MessageBoxImage.Exclamation);
-            if (Result == MessageBoxResult.No)
+            MessageBoxResult result = MessageBox.Show("Are you sure to Resave the Image?", "Test Studio", MessageBoxButton.YesNo, MessageBoxImage.Exclamation);
+            if (result == MessageBoxResult.No)
                 return;
             string imagepath = this.CurrentImage.Source.ToString();
             imagepath = imagepath.Replace("file:///", "");
@@ -585,16 +585,16 @@ namespace Syncfusion.TestStudio
             if (!string.IsNullOrEmpty(appPath) && applicationFilePath[0].InnerText != appPath)
             {
                 string path = appPath;
-                string[] s = path.Split(new char[] { '\\' });
-                bool flag = true;
-                foreach (string i in s)
+                string[] segments = path.Split(new char[] { '\\' });
+                bool isOutsideProject = true;
+                foreach (string segment in segments)
                 {
-                    if (i == applicationName)
+                    if (segment == applicationName)
                     {
-                        flag = false;
+                        isOutsideProject = false;
                     }
                 }
-                if (flag)
+                if (isOutsideProject)
                 {
                     applicationFilePath[0].InnerText = appPath;
                 }
@@ -605,7 +605,7 @@ namespace Syncfusion.TestStudio
                     // "C:\Work\Demo\bin\x86\App.exe" under project "Demo" becomes "bin\x86\App.exe". This
                     // relative form is what the image and path lookups expect to resolve against
                     // the project folder.
-                    applicationFilePath[0].InnerText = string.Join("\\", s, Array.IndexOf(s, applicationName) + 1, s.Length - Array.IndexOf(s, applicationName) - 1);
+                    applicationFilePath[0].InnerText = string.Join("\\", segments, Array.IndexOf(segments, applicationName) + 1, segments.Length - Array.IndexOf(segments, applicationName) - 1);
                 }
                 ViewModel.appPath = applicationFilePath[0].InnerText;
                 this.viewModel.ApplicationFile = applicationFilePath[0].InnerText;
