@@ -59,7 +59,7 @@ namespace Syncfusion.TestStudio
                         {
                             // Only the children of the first root item are searched, so requested
                             // test names must be direct children of the project node.
-                            foreach (SubModel subModel in (this.treeView.DataContext as ViewModel).TreeItems[0].SubItems)
+                            foreach (SubModel subModel in this.viewModel.TreeItems[0].SubItems)
                             {
                                 foreach (string args in ViewModel.testNames)
                                 {
@@ -145,7 +145,7 @@ namespace Syncfusion.TestStudio
             // The combo item text is parsed by stripping "%", so "150%" gives 150 and a zoom value
             // of 50.0 * 150 / 100 = 75; "50%" gives 25. Items whose text is not a number followed
             // by "%" throw here.
-            int percent = System.Convert.ToInt16((((sender as ComboBoxAdv).SelectedItem as ComboBoxItemAdv).Content.ToString()).Replace("%", ""));
+            int percent = System.Convert.ToInt16(((sender as ComboBoxAdv).SelectedItem as ComboBoxItemAdv).Content.ToString().Replace("%", ""));
             ViewModel.zoomValue = 50.0 * percent / 100.0;
         }
 
@@ -262,7 +262,6 @@ namespace Syncfusion.TestStudio
             if (string.IsNullOrEmpty(xmlPath))
                 return;
 
-            string applicationName = System.IO.Path.GetFileNameWithoutExtension(ViewModel.currentApplicationFilePath);
             Microsoft.Win32.OpenFileDialog dlg = new OpenFileDialog();
             dlg.Filter = "(.exe)|*.exe";
             // When the dialog is cancelled, the chosen application is kept.
@@ -301,7 +300,7 @@ namespace Syncfusion.TestStudio
                 DirectoryInfo directory = new DirectoryInfo(Path.GetDirectoryName(ViewModel.currentApplicationFilePath) + "//Scripts//");
                 // Run All is enabled only when the Scripts folder holds at least one file;
                 // GetFiles throws if that folder does not exist.
-                bool isRunAllEnabled = directory.GetFiles().Length == 0 ? false : true;
+                bool isRunAllEnabled = directory.GetFiles().Length != 0;
                 contextMenu.Items.Add(new MenuItem() { Header = "Add Test Case", Command = this.viewModel.AddCommand, CommandParameter = model });
                 contextMenu.Items.Add(new MenuItem() { Header = "Run All", Command = this.viewModel.RunTest, CommandParameter = model, IsEnabled = isRunAllEnabled });
                 tree.ContextMenu = contextMenu;
@@ -318,7 +317,6 @@ namespace Syncfusion.TestStudio
             }
             else if (treeView.SelectedItem is SubTest)
             {
-                SubTest subTest = tree.SelectedItem as SubTest;
                 this.viewModel.treeViewAdv = tree;
                 contextMenu.Items.Add(new MenuItem() { Header = "Rename", Command = this.viewModel.Rename, CommandParameter = tree });
                 tree.ContextMenu = contextMenu;
@@ -344,17 +342,12 @@ namespace Syncfusion.TestStudio
 			if (e.NewValue is SubModel)
             {
                 SubModel subModel = e.NewValue as SubModel;
-                string nodeName = subModel.Name;
-                var testResult = subModel.Result;
-                SelectedItemImageChanged(nodeName, testResult);
+                SelectedItemImageChanged(subModel.Name, subModel.Result);
             }
             else if (e.NewValue is SubTest)
             {
                 var subTest = e.NewValue as SubTest;
-               
-                string nodeName = subTest.Name;
-                var testResult = subTest.Result;
-                SelectedItemImageChanged(nodeName, testResult);
+                SelectedItemImageChanged(subTest.Name, subTest.Result);
             }
             else
             {
@@ -410,7 +403,7 @@ namespace Syncfusion.TestStudio
                     ZoomValue.IsEnabled = true;
                     XmlReader xmlReader = XmlReader.Create(this.xmlPath);
                     XmlSerializer serializer = new XmlSerializer(typeof(RecordActionMacro));
-                    RecordActionMacro script = (RecordActionMacro)(serializer.Deserialize(xmlReader));
+                    RecordActionMacro script = (RecordActionMacro)serializer.Deserialize(xmlReader);
                     ViewModel.appPath = script.ApplicationFilePath;
                     xmlReader.Close();
                     txt2.Text = ViewModel.appPath;
@@ -496,7 +489,7 @@ namespace Syncfusion.TestStudio
 			  System.Windows.Controls.MenuItem item = sender as System.Windows.Controls.MenuItem;
 			  Image image = null;
 			  if(item != null)
-			  image = ((sender as System.Windows.Controls.MenuItem).Parent as ContextMenu).PlacementTarget as Image;
+			  image = (item.Parent as ContextMenu).PlacementTarget as Image;
 			  string imagePath=image.Source.ToString();
 			  imagePath = imagePath.Replace("file:///", "");
 			  System.Diagnostics.Process.Start(imagePath);
@@ -584,8 +577,7 @@ namespace Syncfusion.TestStudio
             string appPath = (sender as TextBox).Text;
             if (!string.IsNullOrEmpty(appPath) && applicationFilePath[0].InnerText != appPath)
             {
-                string path = appPath;
-                string[] segments = path.Split(new char[] { '\\' });
+                string[] segments = appPath.Split('\\');
                 bool isOutsideProject = true;
                 foreach (string segment in segments)
                 {
